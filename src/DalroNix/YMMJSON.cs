@@ -1,0 +1,20 @@
+using System;
+
+namespace DalroNix
+{
+public enum JObjectKind
+{
+    Object,
+    Array,
+    String,
+    Number,
+    Boolean,
+    Null,
+};
+
+public enum FloatSize
+{
+    Double,
+    Single
+};
+}

@@ -1,0 +1,191 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Waves while the player is within 13 units. The player's touch frees it, raises the wanted level
+/// and sends it along the child waypoints of lineList[currentLine].
+/// </summary>
+public class PrisonFriendScript : MonoBehaviour
+{
+	
+	private Animator anim;
+	private NavMeshAgent nav;
+	public GameObject[] lineList;
+	private Transform destinationPlayer;
+	private Transform[] points;
+	private int currentLine;
+	private AudioSource heyAudio;
+	private AudioSource thankAudio;
+	private bool isFree;
+	public GameObject prisonDoor;
+	public int numberWayPoint;
+	private int currentPoint = 1;
+	private bool isFronGo = true;
+	private int previosPoint;
+	
+	private float time;
+	private float time1;
+	private float distance;
+	
+	private void Start ()
+	{	
+		anim = GetComponent<Animator>();
+		nav = GetComponent<NavMeshAgent>();
+		destinationPlayer = GameObject.Find("MAX").transform;
+		nav.Stop();
+		if (lineList[currentLine])
+		{
+			// GetComponentsInChildren also returns the line's own transform at index 0, so real
+			// waypoints start at 1.
+			points = lineList[currentLine].GetComponentsInChildren <Transform>();
+		}
+		
+	}
+	
+	void Update()
+	{
+	
+		if (isFree && time + 0.1f < Time.time)
+		{
+			nav.enabled = true;
+			nav.Resume();
+			nav.destination = points[currentPoint].position;
+			time = Time.time;
+		}
+		
+		if (!isFree && time1 + 0.2f < Time.time)
+		{
+			time1 = Time.time;
+			distance = Vector3.Distance (transform.position, destinationPlayer.position);
+			if (distance < 13)
+			{
+				// isWaveing stops the wave restarting every poll; it is cleared only when the
+				// player moves out of range.
+				if (!isWaveing)
+				{	
+					StartCoroutine(SetWaveHand());
+
+				}
+				transform.LookAt(destinationPlayer);
+			}	
+			else
+			{	
+				isWaveing = false;
+				SetIdle();
+			}
+		}
+	}
+		
+	
+	public void SetWalking()
+	{
+		anim.SetTrigger("Run");
+		nav.Resume();
+	}
+	
+	
+	public void SetIdle()
+	{	
+		anim.SetTrigger("Idle");
+	}
+	
+	private bool isWaveing;
+
+	public IEnumerator SetWaveHand()
+	{
+		isWaveing = true;
+		if (!isFree)
+		{
+			anim.SetTrigger("WaveHand");
+			yield return new WaitForSeconds (1.5f);	
+		}
+		
+		yield return new WaitForSeconds (0f);	
+	}
+	
+	
+	void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.tag == "PeopleWayPoint")
+		{
+			// previosPoint ignores a repeat trigger before the index has moved on.
+			if (currentPoint != previosPoint)
+			{
+				WayPointCarScript _scriptWaypoint = other.gameObject.GetComponent <WayPointCarScript>();
+				if (_scriptWaypoint)
+				{
+					// Waypoints belonging to other lines are ignored.
+					if (_scriptWaypoint.gameObject.transform.parent.gameObject.Equals(lineList[currentLine]))
+					{	
+						previosPoint = currentPoint;
+						if (isFronGo)
+						{
+							currentPoint ++;
+						}
+						else
+						{
+							currentPoint --;
+							// Walking back to index 0, the line root, turns it forward again at
+							// index 2.
+							if (currentPoint <= 0)
+							{
+								isFronGo = true;
+								currentPoint = 2;
+							}
+						}
+						
+						
+						// Passing the last child deactivates the prisoner.
+						if (currentPoint >= (points.GetLength(0))) 
+						{
+							gameObject.SetActive(false);
+						}
+					}
+				}	
+			}
+		}	
+
+		else if (!isFree && other.gameObject.tag == "Player")
+		{
+			other.transform.LookAt(transform);
+			isFree = true;
+			prisonDoor.SetActive (false);
+			SetWalking();
+			StartCoroutine(StartShootForPoliceman());
+		}
+	}
+
+	/// <summary>
+	/// After 1 s the stars are raised to at least 3. After 3 more, Enemy-tagged police get their
+	/// scripts enabled and walkers are disabled.
+	/// </summary>
+	public IEnumerator StartShootForPoliceman()
+	{	   
+		GetComponent<AudioSource>().Play ();
+		yield return new WaitForSeconds(1);
+		if (PlayerScript._CurrentStar < 3)
+		{
+			PlayerScript._CurrentStar = 3;
+			
+			PlayerScript plScript = GameObject.Find("MAX").GetComponent<PlayerScript>();
+			plScript.SetStars ();
+		}	
+		if (numberWayPoint > 0)
+		{
+			GameControllerScript.SetCheckedWayPont (numberWayPoint, true);
+		}	
+		yield return new WaitForSeconds(3);
+		GameObject[] _list = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach (GameObject item in _list)
+		{
+			if (item.GetComponent<PoliceWalkScript>())
+			{
+				item.GetComponent<PoliceWalkScript>().enabled = true;
+			}
+			if (item.GetComponent<WalkinPersonScript>())
+			{
+				item.GetComponent<WalkinPersonScript>().enabled = false;
+			}
+		}	
+	}
+}
