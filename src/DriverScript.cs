@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// The driver seated in a car.
+/// </summary>
+public class DriverScript : MonoBehaviour {
+
+	public void DragFronCar () {
+		GetComponent<Animator> ().SetTrigger ("DragFromCar");
+	}
+}
