@@ -45,7 +45,8 @@ public class GameControllerScript : MonoBehaviour {
 
 	void Start () {
 		// LoadGame must run first so LevelNumber and the job flags are restored before choosing
-		// which loot to hide. Levels 2, 4 and 6 each check their own flag.
+		// which loot to hide. Levels 2, 4 and 6 each check their own flag; the street levels hide the
+		// doors of finished jobs.
 		LoadGame ();
 		// FX of money taken from level office if is set
 		if(LevelNumber==2)
@@ -59,6 +60,13 @@ public class GameControllerScript : MonoBehaviour {
 		else if(LevelNumber==6)
 		{
 			StartCoroutine (SetOffice3Settings ());
+		}
+		else
+		{
+			StartCoroutine (SetStreetOffice1DoorSettings ());
+			StartCoroutine (SetStreetOffice2DoorSettings ());
+			StartCoroutine (SetStreetOffice3DoorSettings ());
+			StartCoroutine (SetPoliceOffice1Settings ());
 		}
 
 		StartCoroutine (SetRadarWayPoint());

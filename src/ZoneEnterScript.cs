@@ -58,7 +58,7 @@ public class ZoneEnterScript : MonoBehaviour {
 
     private void SwitchOff(Collider other)
     {
-        if (!isInside) {
+        if (isInside) {
             if (other.gameObject.tag == "Player") {
                 //=================================================
                 if ((other.gameObject.name.Contains("MAX") && !PlayerScript._IsCarControll) || (other.gameObject.name.Contains("Car") && PlayerScript._IsCarControll)) {
