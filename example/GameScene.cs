@@ -121,6 +121,7 @@ public static class GameScene {
 		_policeWalk.bulletMag = Make ("Magazine", null, -30, 10, "BulletMag");
 		Add<BoxCollider> (_policeWalk.bulletMag);
 		_policeWalk.bulletsMagCount = 1;
+		_policeWalk.bulletMag.SetActive (false);
 
 		GameObject _prisoner = Make ("Prisoner", null, -20, -30);
 		PrisonFriendScript _prisonFriend = Add<PrisonFriendScript> (_prisoner);

@@ -36,7 +36,8 @@ public static class Program {
 		return float.Parse (text, CultureInfo.InvariantCulture);
 	}
 
-	static void Command (string[] words) {
+	// One typed command, as its words; public so the tests play the same way.
+	public static void Command (string[] words) {
 		PlayerScript _player = Player;
 		switch (words [0]) {
 		case "wait": Host.Run (Number (words [1])); break;
@@ -66,9 +67,12 @@ public static class Program {
 	}
 
 	// Each frame the enabled joystick drives: on foot MovingByJoyStick and MAX moves, in a car the
-	// token car moves, each at the joystick's tmSpeed. Letting go on foot stops.
+	// token car moves, each at the joystick's tmSpeed times the stick's deflection. Letting go on foot stops.
 	static void Move (float x, float z, float seconds) {
-		Vector3 _way = new Vector3 (x, 0, z).normalized;
+		Vector3 _way = new Vector3 (x, 0, z);
+		if (_way.magnitude > 1) {
+			_way = _way.normalized;
+		}
 		bool _onFoot = false;
 		for (int i = 0; i < Math.Round (seconds / Host.FrameTime); i++) {
 			PlayerScript _player = Player;
