@@ -138,7 +138,8 @@ public static class GameScene {
 
 		GameObject _cars = Make ("Cars");
 		_player.cars = _cars;
-		GameObject _stealPair = Make ("StealCar", _cars, 10, 0);
+		GameObject _carsZone = Make ("CarsZone1", _cars);
+		GameObject _stealPair = Make ("StealCar", _carsZone, 10, 0);
 		GameObject _taxi = Make ("TaxiNav", _stealPair, 10, 0, "CarRadarPoint");
 		CarScript _taxiScript = Add<CarScript> (_taxi);
 		Add<BoxCollider> (_taxi);
@@ -157,7 +158,7 @@ public static class GameScene {
 		Add<BoxCollider> (_playerCar);
 		Driver ("DriverInCar", _playerCar);
 		_playerCar.SetActive (false);
-		GameObject _policeCar = PoliceCar ("PoliceCar", _cars, -40, -10);
+		PoliceCar ("PoliceCar", _carsZone, -40, -10);
 		GameObject _policeCarExtra = PoliceCar ("PoliceCarExtra", _cars, -60, -10);
 		_policeCarExtra.tag = "PoliceCarZone";
 		_policeCarExtra.SetActive (false);
@@ -168,7 +169,7 @@ public static class GameScene {
 		ZoneEnterScript _zone = Add<ZoneEnterScript> (Make ("Zone1", _zones, 0, 20));
 		Add<BoxCollider> (_zone.gameObject);
 		_zone._zoneNumber = 1;
-		_zone._list = new[] { _taxi, _policeCar, _policeCarExtra, _people };
+		_zone._list = new[] { _carsZone, _policeCarExtra, _people };
 
 		GameObject _wall = Make ("Wall", null, 0, 200);
 		_wall.layer = LayerMask.NameToLayer ("Building");
