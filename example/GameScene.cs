@@ -46,6 +46,7 @@ public static class GameScene {
 		AddSounds (_max, 10);
 		Add<ParticleSystem> (Make ("Blood", _max));
 		Add<SkinnedMeshRenderer> (Make ("Body", _max));
+		// The radar markers' prefab: an empty placeholder, out of the way.
 		GameObject _radarMarker = Make ("RadarMarker", null, 0, -500);
 		RadarScript _radar = Add<RadarScript> (Make ("Radar", _max));
 		_radar.radarPrefab = _radarMarker;
@@ -151,6 +152,7 @@ public static class GameScene {
 		}
 		Driver ("Driver", _taxi);
 		Add<WheelCarScript> (Make ("Wheel", _taxi, 9, 1))._IsFrontWheel = true;
+		Add<WheelCarScript> (Make ("WheelBack", _taxi, 11, 1));
 		GameObject _playerCar = Make ("PlayerCar", _stealPair, 10, 0, "Player");
 		Add<CarPlayerScript> (_playerCar).door = Make ("CarDoor", _playerCar, 9, 0);
 		_playerCar.GetComponent<CarPlayerScript> ().door.SetActive (false);
