@@ -80,10 +80,10 @@ public static class Program {
 			_onFoot = _stick != null && _stick != _player.joystickCarScript;
 			if (_onFoot) {
 				_player.MovingByJoyStick (new Vector2 (x, z));
-				_player.transform.position = _player.transform.position + _way * _stick.tmSpeed * Host.FrameTime;
-			} else if (_stick != null && CameraCarTokenScript.tokenTransform) {
-				Transform _car = CameraCarTokenScript.tokenTransform;
-				_car.position = _car.position + _way * _stick.tmSpeed * Host.FrameTime;
+			}
+			Transform _driven = _onFoot ? _player.transform : CameraCarTokenScript.tokenTransform;
+			if (_stick != null && _driven) {
+				_driven.position = _driven.position + _way * _stick.tmSpeed * Host.FrameTime;
 			}
 			Host.Frame ();
 		}
