@@ -146,7 +146,9 @@ public class GameControllerScript : MonoBehaviour {
 				LevelNumber = _character._levelNumber;
 				PlayerScript.currentMoney = _character._moneyCount;
 				PlayerScript.currentBullets = _character._bulletCount;
-				PlayerScript.additionalTime = _character._additionalTime;
+				// Time.time keeps counting from launch across scene loads, so the seconds already
+				// played in this run, which the save holds, are taken off.
+				PlayerScript.additionalTime = _character._additionalTime - Time.time;
 				PlayerScript._CurrentStar = _character._currentStar;
 				_isOffice1MoneyTaken = _character._isOffice1MoneyTaken;
 				_isOffice2MoneyTaken = _character._isOffice2MoneyTaken;

@@ -482,9 +482,9 @@ public class PlayerScript : MonoBehaviour {
 			if (GameObject.Find ("RadarCarCamera").GetComponent<Camera> ()) {
 				GameObject.Find ("RadarCarCamera").GetComponent<Camera> ().enabled = false;
 			}
-			if(_CarGangedNav.GetComponentInChildren<DriverScript>() && _CarGangedNav.GetComponentInChildren<DriverScript>().gameObject) {
-				_CarGangedForDrive.GetComponentInChildren<DriverScript> ().gameObject.SetActive (false);
-				_CarGangedNav.GetComponentInChildren<DriverScript> ().gameObject.SetActive (false);
+			if(_CarGangedNav.GetComponentInChildren<DriverScript>(true) && _CarGangedNav.GetComponentInChildren<DriverScript>(true).gameObject) {
+				_CarGangedForDrive.GetComponentInChildren<DriverScript> (true).gameObject.SetActive (false);
+				_CarGangedNav.GetComponentInChildren<DriverScript> (true).gameObject.SetActive (false);
 			}
 			animControll.SetTrigger("Idle");
 		} else {
@@ -563,9 +563,10 @@ public class PlayerScript : MonoBehaviour {
 				CameraCarTokenScript.tokenTransform = _CarGangedForDrive.transform;
 				_CarGangedNav.SetActive (false);
 				// With a driver still seated, the drag-out sequence runs and switches controls at
-				// its end. An empty car switches at once.
-				if (_CarGangedNav.GetComponentInChildren<DriverScript> () &&
-				   _CarGangedNav.GetComponentInChildren<DriverScript> ().gameObject.activeSelf) {
+				// its end. An empty car switches at once. The nav car is inactive now, so its driver
+				// is looked up with inactive objects included.
+				if (_CarGangedNav.GetComponentInChildren<DriverScript> (true) &&
+				   _CarGangedNav.GetComponentInChildren<DriverScript> (true).gameObject.activeSelf) {
 					StartCoroutine (SeatInCarAnimation2 ());
 				} else {
 					SwitchCanvasControlCar (true);

@@ -152,6 +152,12 @@ public class PoliceWalkScript : MonoBehaviour
 			anim.SetTrigger("Shoot");
 			pistol.transform.localPosition = pistolFirePosition;
 			yield return new WaitForSeconds(0.2f);
+			// Killed while aiming: no shot.
+			if (isDead)
+			{
+				isShooting = false;
+				yield break;
+			}
 			transform.LookAt(destinationPlayer);
 			
 			Rigidbody rBody = bullet.GetComponent<Rigidbody>();

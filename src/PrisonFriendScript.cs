@@ -108,8 +108,8 @@ public class PrisonFriendScript : MonoBehaviour
 	{
 		if (other.gameObject.tag == "PeopleWayPoint")
 		{
-			// previosPoint ignores a repeat trigger before the index has moved on.
-			if (currentPoint != previosPoint)
+			// previosPoint ignores a repeat trigger of the waypoint just passed.
+			if (other.transform != points[previosPoint])
 			{
 				WayPointCarScript _scriptWaypoint = other.gameObject.GetComponent <WayPointCarScript>();
 				if (_scriptWaypoint)

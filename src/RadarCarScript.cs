@@ -48,12 +48,12 @@ public class RadarCarScript : MonoBehaviour
 		{
 			return;
 		}	
-		// Each marker is placed switchDistance from this transform, toward its tracked object,
-		// pairing borderObjects[i] with trackedObjects[i].
+		// Each marker is placed switchDistance from this transform, toward its tracked object, the
+		// marker's parent.
 		for (int i = 0; i < borderObjects.Count; i++)
 		{
 			{ 
-				helpTransform.LookAt(trackedObjects[i].transform);
+				helpTransform.LookAt(borderObjects[i].transform.parent);
 				borderObjects[i].transform.position = transform.position + switchDistance * helpTransform.forward;
 				borderObjects[i].layer = LayerMask.NameToLayer("RadarCar");
 			}

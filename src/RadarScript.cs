@@ -23,11 +23,11 @@ public class RadarScript : MonoBehaviour
 			return;
 		}	
 		// Markers sit on a ring of radius switchDistance around this transform, each in the
-		// direction of its tracked object.
+		// direction of its tracked object, the marker's parent.
 		for (int i = 0; i < borderObjects.Count; i++)
 		{
 			{ 
-				helpTransform.LookAt(trackedObjects[i].transform);
+				helpTransform.LookAt(borderObjects[i].transform.parent);
 				borderObjects[i].transform.position = transform.position + switchDistance * helpTransform.forward;
 				
 				// Cancels this object's yaw so markers keep a fixed heading.

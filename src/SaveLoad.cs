@@ -30,8 +30,14 @@ public static class SaveLoad
 			BinaryFormatter _bf = new BinaryFormatter ();
 			_bf.Binder = new SaveGameBinder ();
 			FileStream _file = File.Open (Application.persistentDataPath + FileName, FileMode.Open);
-			savedGames = (List <Character>)_bf.Deserialize (_file);
-			_file.Close ();
+			try
+			{
+				savedGames = (List <Character>)_bf.Deserialize (_file);
+			}
+			finally
+			{
+				_file.Close ();
+			}
 		}
 	}
 

@@ -250,7 +250,9 @@ public class WalkinPersonScript : MonoBehaviour {
 		isByDamage = true;
 		nav.Stop ();
 		anim.SetTrigger ("TakeJab");
-		bloodParticleSystem.Play ();
+		if (bloodParticleSystem != null) {
+			bloodParticleSystem.Play ();
+		}
 		yield return new WaitForSeconds (0.25f);
 		painAudio.Play ();
 		yield return new WaitForSeconds (0.75f);
@@ -316,6 +318,7 @@ public class WalkinPersonScript : MonoBehaviour {
 					break;
 				}
 				//если член банды далеко от игрока, то он "воскресает"
+				distance = Vector3.Distance (transform.position, destinationPlayer.position);
 				if (distance > 50f) {
 					canRestart = true;
 					break;
@@ -324,6 +327,7 @@ public class WalkinPersonScript : MonoBehaviour {
 					i++;
 					//если член банды стоит где-то рядом, но не в зоне стрельбы, то через 2 мин он исчезает
 					if (i > 12) {
+						gameObject.SetActive (false);
 						canRestart = false;
 						break;
 					}
@@ -335,7 +339,9 @@ public class WalkinPersonScript : MonoBehaviour {
 			isWalk = false;
 
 			currentHealth = 100;
-			bloodParticleSystem.Stop ();
+			if (bloodParticleSystem != null) {
+				bloodParticleSystem.Stop ();
+			}
 			GetComponent<Rigidbody> ().isKinematic = false;
 			bodyBoxCollider.enabled = true;
 			if (canRestart) {
@@ -366,7 +372,7 @@ public class WalkinPersonScript : MonoBehaviour {
 			anim.SetTrigger ("Idle");
 			yield return new WaitForSeconds (0.5f);
 		}
-		gameObject.GetComponent<BoxCollider> ().enabled = true;
+		gameObject.GetComponent<BoxCollider> ().enabled = !isDead;
 		isByDamage = false;
 	}
 

@@ -84,8 +84,9 @@ namespace UnityEngine {
 			return GetComponentsInChildren<T> (includeInactive).FirstOrDefault ();
 		}
 
-		// The object itself first, then depth first; below it an inactive child is skipped with all
-		// under it unless includeInactive.
+		// The object itself first, then depth first; below it a child that is not active in the
+		// hierarchy (inactive, or under an inactive object) is skipped with all under it unless
+		// includeInactive.
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) {
 			List<T> _found = new List<T> ();
 			Collect (_found, includeInactive, true);
@@ -93,7 +94,7 @@ namespace UnityEngine {
 		}
 
 		void Collect<T> (List<T> found, bool includeInactive, bool isRoot) {
-			if (!isRoot && !includeInactive && !_active) {
+			if (!isRoot && !includeInactive && !activeInHierarchy) {
 				return;
 			}
 			found.AddRange (_components.OfType<T> ());

@@ -39,6 +39,14 @@ public class JobTests : GameTest {
 		Assert.False (_saved._IsFirstStartScene);
 		Assert.True (_saved._x > 5);
 		Assert.Equal (1.02f, _saved._additionalTime, 2);
+		// A save reloaded by a scene change in the same run counts its seconds once: the second
+		// before and 20 in this run.
+		Launch ();
+		Do ("wait 10");
+		Find ("GameController").GetComponent<GameControllerScript> ().SaveGame (false);
+		UnityEngine.SceneManagement.SceneManager.LoadScene (0);
+		Do ("wait 10", "exit");
+		Assert.Equal (21, LastSave ()._additionalTime, 1);
 	}
 
 	[Fact]
@@ -136,6 +144,7 @@ public class JobTests : GameTest {
 		Assert.Equal ("DragFromCar", Find ("PlayerCar").GetComponentInChildren<DriverScript> (true).GetComponent<Animator> ().lastTrigger);
 		Assert.Equal ("PlayerCar", CameraCarTokenScript.tokenTransform.name);
 		Assert.Null (Find ("TaxiNav"));
+		Assert.Null (Find ("DriverInCar"));
 		Assert.False (Find ("MAX").GetComponent<BoxCollider> ().enabled);
 		Do ("move 1 0 1", "gas");
 		Assert.Equal (0.00001f, Find ("PlayerCar").GetComponent<Rigidbody> ().drag);
@@ -143,6 +152,7 @@ public class JobTests : GameTest {
 		Assert.False (PlayerScript._IsCarControll);
 		Assert.Equal (Find ("ExitPoint").transform.position, Player.transform.position);
 		Assert.Equal (20, Find ("TaxiNav").transform.position.x, 3);
+		Assert.Null (Find ("Driver"));
 		Assert.Equal (2, PlayerScript._CurrentStar);
 	}
 
@@ -222,6 +232,16 @@ public class JobTests : GameTest {
 		Assert.Equal (LayerMask.NameToLayer ("Radar"), _marker.layer);
 		Assert.Equal (LayerMask.NameToLayer ("RadarCar"), Find ("TaxiNav").transform.GetChild (Find ("TaxiNav").transform.childCount - 1).gameObject.layer);
 		Assert.Equal (-29.2f, Find ("RadarCarCamera").transform.localPosition.z, 1);
+		// A null entry gets no marker and moves no other marker off its object.
+		RadarScript.trackedObjects.Insert (0, null);
+		Find ("Radar").GetComponent<RadarScript> ().createRadarObjects ();
+		RadarCarScript.trackedObjects.Insert (0, null);
+		Find ("MAX").GetComponent<RadarCarScript> ().createRadarObjects ();
+		Do ("wait 0.1");
+		_marker = Find ("CarRadarPoint").transform.GetChild (0).gameObject;
+		Assert.Equal (0, Vector3.Distance (Find ("Radar").transform.position + _toObjective * 10, _marker.transform.position), 3);
+		Vector3 _toCar = (Find ("TaxiNav").transform.position - Find ("MAX").transform.position).normalized;
+		Assert.Equal (0, Vector3.Distance (Find ("MAX").transform.position + _toCar * 10, Find ("TaxiNav").transform.GetChild (Find ("TaxiNav").transform.childCount - 1).position), 3);
 	}
 
 	[Fact]

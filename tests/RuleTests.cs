@@ -169,6 +169,27 @@ public class FightRuleTests : GameTest {
 	}
 
 	[Fact]
+	public void BodyLeftNearComesBackOnceThePlayerIsFarElseIsGoneAfterTwoMinutes () {
+		Launch ();
+		JabHits ("Gang");
+		JabHits ("Gang");
+		JabHits ("Gang");
+		Player.transform.position = new Vector3 (-60, 0, -60);
+		Do ("wait 20");
+		Assert.False (Find ("Gang").GetComponent<WalkinPersonScript> ().isDead);
+		// A gang member with no blood effect takes the jabs too.
+		Host.Start (GameScene.Build, 0);
+		Find ("GangBlood").SetActive (false);
+		Host.Frame ();
+		JabHits ("Gang");
+		Assert.Equal ("ReadyFight", Animation ("Gang"));
+		JabHits ("Gang");
+		JabHits ("Gang");
+		Do ("wait 151");
+		Assert.Null (Find ("Gang"));
+	}
+
+	[Fact]
 	public void PoliceKilledByBulletDropsItsMagazineAndCallsMorePolice () {
 		Launch ();
 		JabHits ("Police");
