@@ -300,8 +300,6 @@ public class WalkinPersonScript : MonoBehaviour {
 		
 
 		//===========================================
-		//Проверяем, кто подальше - этот член банды или игрок
-		distance = Vector3.Distance (transform.position, destinationPlayer.position);
 		yield return new WaitForSeconds (20f);
 
 		bool canRestart = false;
