@@ -70,6 +70,7 @@ public class RadarCarScript : MonoBehaviour
 		}
 
 		borderObjects.Clear();
+		radarObjects.Clear();
 			
 		foreach (GameObject trackedObject in trackedObjects)
 		{

@@ -48,6 +48,7 @@ public class RadarScript : MonoBehaviour
 		}
 
 		borderObjects.Clear();
+		radarObjects.Clear();
 			
 		foreach (GameObject trackedObject in trackedObjects)
 		{
