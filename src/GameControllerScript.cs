@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -81,7 +80,7 @@ public class GameControllerScript : MonoBehaviour {
 		// Only one record is kept. Clearing first leaves the list holding just the current state.
 		SaveLoad.savedGames.Clear ();
 			Character _character = new Character();
-			_character.name = ("game");
+			_character.name = "game";
 			_character._levelNumber = LevelNumber;
 			_character._moneyCount = PlayerScript.currentMoney;
 			_character._bulletCount = PlayerScript.currentBullets;
@@ -109,8 +108,7 @@ public class GameControllerScript : MonoBehaviour {
 
 	public  void LoadGame(){
 		SaveLoad.Load ();
-		List<Character> _lCharacters = SaveLoad.savedGames;
-		foreach (Character _character in _lCharacters) {
+		foreach (Character _character in SaveLoad.savedGames) {
 			if (_character._isGameOver) {
 				// SetGameOver raises IsGameOver. It is cleared right after so the reset run is not
 				// treated as over.
@@ -123,7 +121,7 @@ public class GameControllerScript : MonoBehaviour {
 					// Levels 2, 4 and 6 belong to scenes 1, 2 and 3 in the build order. Returning
 					// after LoadScene skips every restore below and the display refresh at the
 					// end.
-					if ((UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex) != 1) {
+					if (SceneManager.GetActiveScene().buildIndex != 1) {
 						SceneManager.LoadScene (1);
 						return;
 					}
@@ -131,14 +129,14 @@ public class GameControllerScript : MonoBehaviour {
 				}
 				if (_character._levelNumber == 4) {
 
-					if ((UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex) != 2) {
+					if (SceneManager.GetActiveScene().buildIndex != 2) {
 						SceneManager.LoadScene (2);
 						return;
 					}
 				}
 				if (_character._levelNumber == 6) {
 					
-					if ((UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex) != 3) {
+					if (SceneManager.GetActiveScene().buildIndex != 3) {
 						SceneManager.LoadScene (3);
 						return;
 					}
@@ -201,19 +199,19 @@ public class GameControllerScript : MonoBehaviour {
 	/// Codes 10, 20 and 30 select the three office jobs and 40 the police office job. Any other
 	/// code changes nothing.
 	/// </summary>
-	public static void SetCheckedWayPont(int nimberWayPoint, bool value){
-		if (nimberWayPoint == 10)
+	public static void SetCheckedWayPoint(int numberWayPoint, bool value){
+		if (numberWayPoint == 10)
 			_isOffice1MoneyTaken = value;
-		if (nimberWayPoint == 20)
+		if (numberWayPoint == 20)
 			_isOffice2MoneyTaken = value;
-		if (nimberWayPoint == 30)
+		if (numberWayPoint == 30)
 			_isOffice3MoneyTaken = value;
-		if (nimberWayPoint == 40)
+		if (numberWayPoint == 40)
 			_isPoliceOffice1PrisonTaken = value;
 	}
 
 	// if work is finished hide money pack
-	public System.Collections.IEnumerator SetOffice1Settings() {
+	public IEnumerator SetOffice1Settings() {
 		// A zero wait still resumes on a later frame, so the lookup runs after this frame's Start
 		// calls. GameObject.Find sees only active objects.
 		yield return new WaitForSeconds(0);
@@ -225,7 +223,7 @@ public class GameControllerScript : MonoBehaviour {
 		}
 	}
 	// if work is finished hide money pack
-	public System.Collections.IEnumerator SetOffice2Settings() {
+	public IEnumerator SetOffice2Settings() {
 		yield return new WaitForSeconds(0);
 		if (_isOffice2MoneyTaken) {
 			GameObject _moneyPack = GameObject.Find ("DollarsPackWayPoint");
@@ -235,7 +233,7 @@ public class GameControllerScript : MonoBehaviour {
 		}
 	}
 	// if work is finished hide money pack
-	public System.Collections.IEnumerator SetOffice3Settings() {
+	public IEnumerator SetOffice3Settings() {
 		yield return new WaitForSeconds(0);
 		if (_isOffice3MoneyTaken) {
 			GameObject _moneyPack = GameObject.Find ("DollarsPackWayPoint");
@@ -246,7 +244,7 @@ public class GameControllerScript : MonoBehaviour {
 	}
 
 	// if work is finished hide Door 7
-	public System.Collections.IEnumerator SetPoliceOffice1Settings() {
+	public IEnumerator SetPoliceOffice1Settings() {
 		yield return new WaitForSeconds(0);
 		if (_isPoliceOffice1PrisonTaken) {
 			GameObject _charliePack = GameObject.Find ("ArrowFinalDoor7");
@@ -257,7 +255,7 @@ public class GameControllerScript : MonoBehaviour {
 	}
 
 	// if work is finished hide Door 1
-	public System.Collections.IEnumerator SetStreetOffice1DoorSettings() {
+	public IEnumerator SetStreetOffice1DoorSettings() {
 		yield return new WaitForSeconds(0);
 		if (_isOffice1MoneyTaken) {
 			GameObject _door = GameObject.Find ("ArrowFinalDoor1");
@@ -267,7 +265,7 @@ public class GameControllerScript : MonoBehaviour {
 		}
 	}
 	// if work is finished hide Door 3
-	public System.Collections.IEnumerator SetStreetOffice2DoorSettings() {
+	public IEnumerator SetStreetOffice2DoorSettings() {
 		yield return new WaitForSeconds(0);
 		if (_isOffice2MoneyTaken) {
 			GameObject _door = GameObject.Find ("ArrowFinalDoor3");
@@ -277,7 +275,7 @@ public class GameControllerScript : MonoBehaviour {
 		}
 	}
 	// if work is finished hide Door 5
-	public System.Collections.IEnumerator SetStreetOffice3DoorSettings() {
+	public IEnumerator SetStreetOffice3DoorSettings() {
 		yield return new WaitForSeconds(0);
 		if (_isOffice3MoneyTaken) {
 			GameObject _door = GameObject.Find ("ArrowFinalDoor5");
@@ -289,7 +287,7 @@ public class GameControllerScript : MonoBehaviour {
 
 
 	// Set radar position by WayPoint
-	public System.Collections.IEnumerator SetRadarWayPoint() {
+	public IEnumerator SetRadarWayPoint() {
 		yield return new WaitForSeconds(0);
 		GameObject _radar= GameObject.Find("CarRadarPoint");
 		GameObject _cameraMain= GameObject.Find("Camera");

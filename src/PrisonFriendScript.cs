@@ -172,7 +172,7 @@ public class PrisonFriendScript : MonoBehaviour
 		}	
 		if (numberWayPoint > 0)
 		{
-			GameControllerScript.SetCheckedWayPont (numberWayPoint, true);
+			GameControllerScript.SetCheckedWayPoint (numberWayPoint, true);
 		}	
 		yield return new WaitForSeconds(3);
 		GameObject[] _list = GameObject.FindGameObjectsWithTag("Enemy");
