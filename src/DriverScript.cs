@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class DriverScript : MonoBehaviour {
 
-	public void DragFronCar () {
+	public void DragFromCar () {
 		GetComponent<Animator> ().SetTrigger ("DragFromCar");
 	}
 }

@@ -367,8 +367,7 @@ public class PlayerScript : MonoBehaviour {
 
 	public void SetRadarPoint() {
 		RadarScript.trackedObjects.Clear ();
-		GameObject carPoints = GameObject.Find ("CarRadarPoint");
-		RadarScript.trackedObjects.Add (carPoints);
+		RadarScript.trackedObjects.Add (GameObject.Find ("CarRadarPoint"));
 		GetComponentInChildren<RadarScript> ().createRadarObjects ();
 	}
 
@@ -516,7 +515,7 @@ public class PlayerScript : MonoBehaviour {
 	/// In the car, police wait 1.5 s, then each car's officer is launched back 1.2 s after the
 	/// previous one. On foot, all cars get the new target at once.
 	/// </summary>
-	public IEnumerator SetNavDestnationForPoliceCar (Transform destinationT) {
+	public IEnumerator SetNavDestinationForPoliceCar (Transform destinationT) {
 		if (_IsCarControll) {
 			yield return new WaitForSeconds (1.5f);
 		}
@@ -550,7 +549,7 @@ public class PlayerScript : MonoBehaviour {
 			SwitchCanvasControlCar (false);
 			_CarGangedNav.GetComponentInChildren<CarScript> ()._IsOnRadarShown = true;
 			transform.position = _CarGangedNav.GetComponentInChildren<CarScript> ()._PointExitCar.transform.position;
-			StartCoroutine (SetNavDestnationForPoliceCar (this.transform));
+			StartCoroutine (SetNavDestinationForPoliceCar (transform));
 			doorClose.Play ();
 		} else {
 			CarScript carScript = _CarGangedNav.GetComponentInChildren<CarScript> ();
@@ -571,7 +570,7 @@ public class PlayerScript : MonoBehaviour {
 				} else {
 					SwitchCanvasControlCar (true);
 					doorClose.Play ();
-					StartCoroutine (SetNavDestnationForPoliceCar (_CarGangedForDrive.transform));
+					StartCoroutine (SetNavDestinationForPoliceCar (_CarGangedForDrive.transform));
 				}
 			}
 		}
@@ -659,7 +658,7 @@ public class PlayerScript : MonoBehaviour {
 		yield return new WaitForSeconds (0.4f);
 		animControll.SetTrigger ("DragFromCar");
 		transform.LookAt (listWayP[2]);
-		_CarGangedForDrive.GetComponentInChildren<DriverScript> ().DragFronCar ();
+		_CarGangedForDrive.GetComponentInChildren<DriverScript> ().DragFromCar ();
 		yield return new WaitForSeconds (0.6f);
 		transform.LookAt (_CarGangedNav.transform);
 		animControll.SetTrigger ("SeatCar");
@@ -668,7 +667,7 @@ public class PlayerScript : MonoBehaviour {
 		yield return new WaitForSeconds (0.1f);
 		yield return new WaitForSeconds (0.7f);
 		SwitchCanvasControlCar (true);
-		StartCoroutine (SetNavDestnationForPoliceCar (_CarGangedForDrive.transform));
+		StartCoroutine (SetNavDestinationForPoliceCar (_CarGangedForDrive.transform));
 	}
 
 		public IEnumerator SeatInCarAnimation2 () {
@@ -738,7 +737,7 @@ public class PlayerScript : MonoBehaviour {
 		transform.position = _CarGangedNav.GetComponentInChildren<CarScript> ()._PointExitCar.transform.position;
 		animControll.SetTrigger ("DragFromCar");
 		transform.LookAt (listWayP[2]);
-		_CarGangedForDrive.GetComponentInChildren<DriverScript> ().DragFronCar ();
+		_CarGangedForDrive.GetComponentInChildren<DriverScript> ().DragFromCar ();
 		yield return new WaitForSeconds (0.6f);
 		carOut.Play ();
 		transform.LookAt (_CarGangedNav.transform);
@@ -750,7 +749,7 @@ public class PlayerScript : MonoBehaviour {
 		yield return new WaitForSeconds (0.3f);
 		_CarGangedNav.GetComponent<CarScript>()._IsBeenGengedBefore = true;
 		SwitchCanvasControlCar (true);
-		StartCoroutine (SetNavDestnationForPoliceCar (_CarGangedForDrive.transform));
+		StartCoroutine (SetNavDestinationForPoliceCar (_CarGangedForDrive.transform));
 		yield return new WaitForSeconds (2.5f);
 		// Raising _IsStartCatch 2.5 s after the theft is what Update reads to start zone shooting
 		// and set two stars.
