@@ -30,7 +30,7 @@ public class PoliceWalkScript : MonoBehaviour
 	private Vector3 pistolWalkPosition;
 	public float distanceStartShoot = 25;
 	private float time;
-	private float time1;
+	private float distanceCheckTime;
 	private float distance;
 	private RaycastHit hitInfo;
 	private bool isWallBeforeBullet;
@@ -72,9 +72,9 @@ public class PoliceWalkScript : MonoBehaviour
 			
 			// Range check runs every 0.2 s and is skipped during a shot sequence, so SetWalking
 			// cannot cancel a shot halfway.
-			if (!isShooting && time1 + 0.2f < Time.time)
+			if (!isShooting && distanceCheckTime + 0.2f < Time.time)
 			{
-				time1 = Time.time;
+				distanceCheckTime = Time.time;
 				
 				distance = Vector3.Distance (transform.position, destinationPlayer.position);
 				{

@@ -20,11 +20,11 @@ public class PrisonFriendScript : MonoBehaviour
 	public GameObject prisonDoor;
 	public int numberWayPoint;
 	private int currentPoint = 1;
-	private bool isFronGo = true;
-	private int previosPoint;
+	private bool isGoingForward = true;
+	private int previousPoint;
 	
 	private float time;
-	private float time1;
+	private float distanceCheckTime;
 	private float distance;
 	
 	private void Start ()
@@ -53,15 +53,15 @@ public class PrisonFriendScript : MonoBehaviour
 			time = Time.time;
 		}
 		
-		if (!isFree && time1 + 0.2f < Time.time)
+		if (!isFree && distanceCheckTime + 0.2f < Time.time)
 		{
-			time1 = Time.time;
+			distanceCheckTime = Time.time;
 			distance = Vector3.Distance (transform.position, destinationPlayer.position);
 			if (distance < 13)
 			{
-				// isWaveing stops the wave restarting every poll; it is cleared only when the
+				// isWaving stops the wave restarting every poll; it is cleared only when the
 				// player moves out of range.
-				if (!isWaveing)
+				if (!isWaving)
 				{	
 					StartCoroutine(SetWaveHand());
 
@@ -70,7 +70,7 @@ public class PrisonFriendScript : MonoBehaviour
 			}	
 			else
 			{	
-				isWaveing = false;
+				isWaving = false;
 				SetIdle();
 			}
 		}
@@ -89,11 +89,11 @@ public class PrisonFriendScript : MonoBehaviour
 		anim.SetTrigger("Idle");
 	}
 	
-	private bool isWaveing;
+	private bool isWaving;
 
 	public IEnumerator SetWaveHand()
 	{
-		isWaveing = true;
+		isWaving = true;
 		if (!isFree)
 		{
 			anim.SetTrigger("WaveHand");
@@ -108,8 +108,8 @@ public class PrisonFriendScript : MonoBehaviour
 	{
 		if (other.gameObject.tag == "PeopleWayPoint")
 		{
-			// previosPoint ignores a repeat trigger of the waypoint just passed.
-			if (other.transform != points[previosPoint])
+			// previousPoint ignores a repeat trigger of the waypoint just passed.
+			if (other.transform != points[previousPoint])
 			{
 				WayPointCarScript _scriptWaypoint = other.gameObject.GetComponent <WayPointCarScript>();
 				if (_scriptWaypoint)
@@ -117,8 +117,8 @@ public class PrisonFriendScript : MonoBehaviour
 					// Waypoints belonging to other lines are ignored.
 					if (_scriptWaypoint.gameObject.transform.parent.gameObject.Equals(lineList[currentLine]))
 					{	
-						previosPoint = currentPoint;
-						if (isFronGo)
+						previousPoint = currentPoint;
+						if (isGoingForward)
 						{
 							currentPoint ++;
 						}
@@ -129,7 +129,7 @@ public class PrisonFriendScript : MonoBehaviour
 							// index 2.
 							if (currentPoint <= 0)
 							{
-								isFronGo = true;
+								isGoingForward = true;
 								currentPoint = 2;
 							}
 						}
@@ -167,8 +167,7 @@ public class PrisonFriendScript : MonoBehaviour
 		{
 			PlayerScript._CurrentStar = 3;
 			
-			PlayerScript plScript = GameObject.Find("MAX").GetComponent<PlayerScript>();
-			plScript.SetStars ();
+			GameObject.Find("MAX").GetComponent<PlayerScript>().SetStars ();
 		}	
 		if (numberWayPoint > 0)
 		{

@@ -24,11 +24,11 @@ public class WalkinPersonScript : MonoBehaviour {
 	private AudioSource strikeAudio;
 	private AudioSource painAudio;
 	private float time;
-	private float time1;
+	private float distanceCheckTime;
 	public float distance;
 	private int currentHealth = 100;
-    private int previosPoint;
-    private bool isFronGo = true;
+    private int previousPoint;
+    private bool isGoingForward = true;
 
 	private bool isByDamage;
 	public  bool isDead;
@@ -82,8 +82,8 @@ public class WalkinPersonScript : MonoBehaviour {
 		//====================================================
 		//Проверка положения игрока по отношению к противнику================
 		if (!isDead && !isJabbing && !isByDamage) {
-			if (time1 + 0.2f < Time.time) {
-				time1 = Time.time;
+			if (distanceCheckTime + 0.2f < Time.time) {
+				distanceCheckTime = Time.time;
 
 				//расстояние от бандита до игрока
 				distance = Vector3.Distance (transform.position, destinationPlayer.position);
@@ -177,19 +177,19 @@ public class WalkinPersonScript : MonoBehaviour {
 	//ловушка столкновения с другими объектами================
 	private void OnTriggerEnter (Collider other) {
         if (other.gameObject.tag == "PeopleWayPoint"){
-            if (currentPoint != previosPoint) {
+            if (currentPoint != previousPoint) {
                 //=========================================
                 //Определяем попадание члена бандгруппы в нужное направление для его дальнейшего маршрута
                 if (other.gameObject.GetComponent<WayPointCarScript>() && other.gameObject.GetComponent<WayPointCarScript>().gameObject.transform.parent.gameObject.Equals(lineList[currentLine])) {
-                    previosPoint = currentPoint;
-                    if (isFronGo) {
+                    previousPoint = currentPoint;
+                    if (isGoingForward) {
                         //если идет вперед
                         currentPoint++;
                     } else {
                         //если идет назад
                         currentPoint--;
                         if (currentPoint <= 0) {
-                            isFronGo = true;
+                            isGoingForward = true;
                             currentPoint = 2;
                         }
                     }
@@ -202,7 +202,7 @@ public class WalkinPersonScript : MonoBehaviour {
                             currentLine = 0;
                             if (lineList.GetLength(0) == 1) {
                                 //если один маршрут, то назад
-                                isFronGo = false;
+                                isGoingForward = false;
                                 currentPoint = points.GetLength(0) - 2;
                             }
                         }
@@ -383,8 +383,7 @@ public class WalkinPersonScript : MonoBehaviour {
 				GetComponent<WalkinPersonScript> ().enabled = false;
 			}
 			//включить всеми полицейским скрипт стрельбы
-			var TempEnemyList = GameObject.FindGameObjectsWithTag ("Enemy");
-			foreach (var item in TempEnemyList) {
+			foreach (var item in GameObject.FindGameObjectsWithTag ("Enemy")) {
 				if (item.GetComponent<WalkinPersonScript> ()) {
 					if (item.GetComponent<WalkinPersonScript> ().isDead == false) {
 						if (item.GetComponent<PoliceWalkScript> ()) {
