@@ -16,26 +16,26 @@ public class RadarCarScript : MonoBehaviour
 	
 	public static List<GameObject> trackedObjects = new List<GameObject>();
 	/// <summary>
-	/// Pushes the radar camera to depth multy, set by aspect ratio. At 16:9, resol is 17.78 and
-	/// multy becomes 98 - 7.78 * 16.35 ≈ -29.2. With the banner it starts from 32 instead.
+	/// Moves the radar camera to local z cameraDepth, set by aspect ratio. At 16:9, resol is 17.78
+	/// and cameraDepth becomes 98 - 7.78 * 16.35 ≈ -29.2. With the banner it starts from 32 instead.
 	/// </summary>
 	void Start ()
 	{
 		if (_IsHaveBottomBanner)
 		{
-			multy = 32;
+			cameraDepth = 32;
 		}
-		resol = (float) Screen.width / (float)Screen.height * 10;
-		multy = multy - (resol - 10) * 16.35f;
+		resol = (float) Screen.width / Screen.height * 10;
+		cameraDepth = cameraDepth - (resol - 10) * 16.35f;
 		cameraRadar.transform.localPosition = new Vector3(cameraRadar.transform.localPosition.x,
 		                                                  cameraRadar.transform.localPosition.y,
-		                                                  multy);
+		                                                  cameraDepth);
 	}
 	
 	/// <summary>
 	/// Field initializers run before Start, so Start sees 98 here unless the banner overrides it.
 	/// </summary>
-	private float multy = 98;
+	private float cameraDepth = 98;
 
 	// Update is called once per frame
 	void Update()
