@@ -31,18 +31,18 @@ public class ZoneEnterScript : MonoBehaviour {
                             }
 
                             //*****************************************
-                            var list1 = _list[i].GetComponentsInChildren<CarScript>();
-                            if (list1 != null) {
-                                foreach (var list in list1) {
-                                    list._ZoneNumber = _zoneNumber;
+                            var carList = _list[i].GetComponentsInChildren<CarScript>();
+                            if (carList != null) {
+                                foreach (var car in carList) {
+                                    car._ZoneNumber = _zoneNumber;
                                 }
                             }
 
                             //*****************************************
-                            var list2 = _list[i].GetComponentsInChildren<WalkinPersonScript>();
-                            if (list1 != null) {
-                                foreach (var list in list2) {
-                                    list._ZoneNumber = _zoneNumber;
+                            var personList = _list[i].GetComponentsInChildren<WalkinPersonScript>();
+                            if (personList != null) {
+                                foreach (var person in personList) {
+                                    person._ZoneNumber = _zoneNumber;
                                 }
                             }
                         }
@@ -63,15 +63,15 @@ public class ZoneEnterScript : MonoBehaviour {
                 //=================================================
                 if ((other.gameObject.name.Contains("MAX") && !PlayerScript._IsCarControll) || (other.gameObject.name.Contains("Car") && PlayerScript._IsCarControll)) {
                     for (int i = 0; i < (_list.GetLength(0)); i++) {
-                        var list = _list[i].GetComponentsInChildren<CarScript>();
+                        var carList = _list[i].GetComponentsInChildren<CarScript>();
                         //如果有该组件
-                        if (list != null && list.GetLength(0) > 0) {
-                            foreach (var temp in list) {
-                                if (temp._IsPoliceCar == false && temp._IsBeenGengedBefore == false) {
-                                    if (temp._CanBeGanged) {
-                                        temp.gameObject.transform.parent.gameObject.SetActive(false);
+                        if (carList != null && carList.GetLength(0) > 0) {
+                            foreach (var car in carList) {
+                                if (car._IsPoliceCar == false && car._IsBeenGengedBefore == false) {
+                                    if (car._CanBeGanged) {
+                                        car.gameObject.transform.parent.gameObject.SetActive(false);
                                     } else {
-                                        temp.gameObject.SetActive(false);
+                                        car.gameObject.SetActive(false);
                                     }
                                 }
                             }
