@@ -12,7 +12,7 @@ public class PlayerDevelopScript : MonoBehaviour {
 		anim= GetComponent<Animation> ();
 		anim.enabled = false;
 		animControll.SetTrigger ("WalkPistol");
-		this.gameObject.GetComponentInChildren<PlayerScript> ().enabled = false;
+		GetComponentInChildren<PlayerScript> ().enabled = false;
 	}
 	
 	// Update is called once per frame
